@@ -8,7 +8,6 @@ using System.Windows.Media;
 using EnvDTE;
 using Microsoft.VisualStudio.PlatformUI.Shell;
 using Microsoft.VisualStudio.Platform.WindowManagement.DTE;
-using Microsoft.VisualStudio.PlatformUI.Shell.Controls;
 using System.Reflection;
 using Window = EnvDTE.Window;
 

@@ -44,6 +44,26 @@ namespace TabsStudioA
         public event ITabsStudio2010Helper.EventHandler        DocumentClosing = null;
         public event ITabsStudio2010Helper.CommandEventHandler CommandBeforeExecute = null;
         public event ITabsStudio2010Helper.CommandEventHandler CommandAfterExecute = null;
+
+        /// <summary>
+        /// Takes DTE from the provider and subscribes to its window, document and command events.
+        /// </summary>
+        public EnvDTEInteropService(IServiceProvider provider)
+        {
+            dte = provider.GetService(typeof(SDTE)) as DTE2;
+            events = dte.Events;
+            windowEvents = events.get_WindowEvents();
+            documentEvents = events.get_DocumentEvents();
+            // The default filter arguments ask for the events of all commands.
+            commandEvents = events.get_CommandEvents();
+            windowEvents.WindowActivated += OnWindowActivated;
+            windowEvents.WindowClosing += OnWindowClosing;
+            windowEvents.WindowCreated += OnWindowCreated;
+            windowEvents.WindowMoved += OnWindowMoved;
+            documentEvents.DocumentClosing += OnDocumentClosing;
+            commandEvents.BeforeExecute += OnCommandBeforeExecute;
+            commandEvents.AfterExecute += OnCommandAfterExecute;
+        }
         //
         // EVENT HANDLERS
         //
@@ -96,7 +116,7 @@ namespace TabsStudioA
         public IntPtr WindowHWnd(object window)
         {
             // Throws InvalidCastException if the argument is not an EnvDTE.Window.
-            return new IntPtr(((EnvDTE.Window)window).HWnd);
+            return ((EnvDTE.Window)window).HWnd;
         }
         public  object ButtonPicture(object button)
         {
@@ -183,8 +203,8 @@ namespace TabsStudioA
                 }
                 else if (typeof(SEnvDTEInteropService) == serviceType)
                 {
-                    // Major version 17 gets the interop service from the VSInterop assembly
-                    // instead of the local class.
+                    // Major version 17 and the others both get the local class, built for the
+                    // one interop assembly the package is compiled against.
                     if (IsVS17())
                     {
                         return CreateVS17InteropService();
@@ -214,7 +234,7 @@ namespace TabsStudioA
 
         private IEnvDTEInteropService CreateVS17InteropService()
         {
-            return new VSInterop.EnvDTEInteropService(this);
+            return new EnvDTEInteropService(this);
         }
 
         protected override async Task InitializeAsync(CancellationToken cancellationToken, IProgress<ServiceProgressData> progress)
