@@ -50,6 +50,16 @@ namespace FenreRix.TabsStudioE
             }
         }
 
+        /// <summary>
+        /// The IDE sends the IVsWindowFrameNotify3 calls, OnClose among them, only to the frame's
+        /// view helper, so the pane sets itself as that helper.
+        /// </summary>
+        public override void        OnToolWindowCreated()
+        {
+            base.OnToolWindowCreated();
+            ((IVsWindowFrame)this.Frame).SetProperty((int)__VSFPROPID.VSFPROPID_ViewHelper, this);
+        }
+
         public      int             OnShow(int fShow)
         {
             return (int)0;
