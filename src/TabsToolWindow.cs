@@ -1,3 +1,4 @@
+using Microsoft.VisualStudio;
 using Microsoft.VisualStudio.Shell;
 using Microsoft.VisualStudio.Shell.Interop;
 using System;
@@ -62,7 +63,7 @@ namespace FenreRix.TabsStudioE
 
         public      int             OnShow(int fShow)
         {
-            return (int)0;
+            return VSConstants.S_OK;
         }
 
         /// <summary>
@@ -80,19 +81,19 @@ namespace FenreRix.TabsStudioE
                 ExceptionHandler.UnhandledException(ex);
             }
 
-            return (int)0;
+            return VSConstants.S_OK;
         }
         public      int             OnDockableChange(int fDockable, int x, int y, int w, int h)
         {
-            return (int)0;
+            return VSConstants.S_OK;
         }
         public      int             OnMove(int x, int y, int w, int h)
         {
-            return (int)0;
+            return VSConstants.S_OK;
         }
         public      int             OnSize(int x, int y, int w, int h)
         {
-            return (int)0;
+            return VSConstants.S_OK;
         }
         public      void            SetContent(FrameworkElement content)
         {
