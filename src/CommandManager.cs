@@ -20,14 +20,14 @@ namespace FenreRix.TabsStudioE
             for (int id = 1000; id <= 1047; ++id)
             {
                 // Each lambda captures its own copy of the ID.
-                int locali = id; //'id' is a shared variable
-                CommandID CommandID = new CommandID(GuidList.guidTabsStudioECmdSet, locali);
+                int commandID = id; //'id' is a shared variable
+                CommandID menuCommandID = new CommandID(GuidList.guidTabsStudioECmdSet, commandID);
                 MenuCommand menuItem = new MenuCommand(
                     (sender, args) =>
                     {
-                        ItemCallback(locali);
+                        ItemCallback(commandID);
                     },
-                    CommandID);
+                    menuCommandID);
 #pragma warning disable VSTHRD010 // Invoke single-threaded types on Main thread
                 vs.GetMenuCommandService().AddCommand(menuItem);
 #pragma warning restore VSTHRD010 // Invoke single-threaded types on Main thread
@@ -55,9 +55,7 @@ namespace FenreRix.TabsStudioE
 
         private string              GetCommandName(int ID)
         {
-            // This GUID must stay equal to GuidList.guidTabsStudioECmdSetString, since it is the
-            // command set the IDs were registered under.
-            Command command = commands.Item("fd2c2cd0-a76e-415a-9a1a-d40a0ef195b7", ID);
+            Command command = commands.Item(GuidList.guidTabsStudioECmdSetString, ID);
             return command.Name;
         }
     }
