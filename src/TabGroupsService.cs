@@ -139,16 +139,16 @@ namespace FenreRix.TabsStudioE
             {
                 return null;
             }
-            object get_resultObj = info.GetValue(base_window, null);
-            if (get_resultObj == null)
+            object dock_view_element = info.GetValue(base_window, null);
+            if (dock_view_element == null)
             {
                 return null;
             }
-            if (!(get_resultObj is ViewElement))
+            if (!(dock_view_element is ViewElement))
             {
                 return null;
             }
-            return (get_resultObj as ViewElement);
+            return dock_view_element as ViewElement;
         }
 
         /// <summary>
