@@ -278,7 +278,7 @@ namespace TabsStudioA
             }
             catch(System.Exception)
             {
-                ///do nothing
+                // do nothing
             }
         }
         private TabsStudioE.Controller controller = null;
