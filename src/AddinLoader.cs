@@ -24,9 +24,8 @@ namespace FenreRix.TabsStudioE
         static private System.Type FindType()
         {
             Assembly assembly = System.Reflection.Assembly.LoadFile(System.IO.Path.Combine(ExecutingAssemblyDirectory(), "TabsStudio.dll"));
-            Type[] allTypes = assembly.GetTypes();
             Type matchType = null;
-            foreach (Type type in allTypes)
+            foreach (Type type in assembly.GetTypes())
             {
                 if (typeof(IDTExtensibility2).IsAssignableFrom(type))
                 {

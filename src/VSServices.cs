@@ -15,7 +15,7 @@ namespace FenreRix.TabsStudioE
         public VSServices(Package package_)
         {
             this.package = package_;
-            this.serviceProvider = package as IServiceProvider;
+            this.serviceProvider = package;
         }
 
         public DTE2 GetDTE()
